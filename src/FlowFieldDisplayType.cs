@@ -1,0 +1,8 @@
+public enum FlowFieldDisplayType
+{
+    None,
+    AllIcons,
+    DestinationIcon,
+    CostField,
+    IntegrationField,
+}

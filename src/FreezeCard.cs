@@ -1,0 +1,16 @@
+/*
+ * Card with id 3 and mana cost 8, both set after Begin at Start.
+ */
+using UnityEngine;
+
+public class FreezeCard : Card
+{
+    void Start()
+    {
+        this.Begin();
+        this.unitPrefab = 3;
+        this.manaCost = 8;
+
+
+    }
+}

@@ -1,0 +1,20 @@
+/*
+ * Card with id 2 and mana cost 2; Start calls Begin, then overwrites any inspector values.
+ */
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class SplashCard : Card
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        //check file "Card" for this.Begin definition
+
+        this.Begin();
+        this.unitPrefab = 2;
+        this.manaCost = 2;
+
+
+    }
+}

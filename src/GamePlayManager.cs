@@ -103,6 +103,8 @@ public class GamePlayManager : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {   
+        // Defeat and pause leave timeScale at 0, and it outlasts the scene load.
+        Time.timeScale = 1;
         manaTowers = 0;
         maxMana = 3;
         CurrentMana = maxMana;
@@ -356,6 +358,12 @@ public class GamePlayManager : MonoBehaviour
             }
             foreach(GameObject go in buildingPrefabs){
                 go.GetComponent<BuildingAbstract>().maxHealth++;
+            }
+        }else if(unitType == 6){
+            // unitType 6 places nothing either: every building prefab gains 1 damage, which towers
+            // pass on to their projectile prefab.
+            foreach(GameObject go in buildingPrefabs){
+                go.GetComponent<BuildingAbstract>().AddDamage(1);
             }
         }else{
             // Any other type enqueues one prefab, with unitType used directly as the index into

@@ -1,6 +1,6 @@
 /*
  * Child trigger of an IceTower: the Unit of each collider entering it is passed to the parent's
- * SlowEnemy.
+ * SlowEnemy, and that of a leaving one to ResetEnemySpeed.
  */
 using UnityEngine;
 
@@ -19,6 +19,6 @@ public class IceTowerCircle : MonoBehaviour
     private void OnTriggerExit2D(Collider2D collision)
     {
         unit = collision.gameObject.GetComponent<Unit>();
-        
+        this.gameObject.GetComponentInParent<IceTower>().ResetEnemySpeed(unit);
     }
 }

@@ -1,5 +1,6 @@
 /*
- * The heart the enemies walk toward. It starts at 200 health, updates its label on every hit,
+ * The heart the enemies walk toward. It starts at 200 health, updates its label and shakes the
+ * main camera on every hit,
  * registers itself with its flow-field cell on the first wave through LateStart, and switches the
  * game to defeat once dead is set.
  */
@@ -34,5 +35,6 @@ public class PlayerStats : BuildingAbstract
     public override void TakeDamage(int damage){
         CurrentHealth -= damage;
         healthText.text = CurrentHealth.ToString() + " HP";
+        Camera.main.GetComponent<CameraShake>().enabled = true;
     }
 }

@@ -50,7 +50,7 @@ public abstract class Unit : MonoBehaviour
         get => currentHealth;
         set
         {
-            if (value < 0)
+            if (value <= 0)
             {
                 currentHealth = 0;
                 dead = true;
@@ -126,7 +126,7 @@ public abstract class Unit : MonoBehaviour
 
         for (int i = 0; i < (numRays); i++)
         {
-            LayerMask Mask = LayerMask.GetMask(new string[] { "Enemies", "Collidables" });
+            LayerMask Mask = LayerMask.GetMask(new string[] { "Enemies", "Collidable" });
             RaycastHit2D[] hits = Physics2D.RaycastAll(rb.transform.position, rayDirections[i], lookRadius, Mask);
             foreach (RaycastHit2D hit in hits)
             {

@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 public class FlowFieldTests
 {
     [Fact]

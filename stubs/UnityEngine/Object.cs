@@ -19,8 +19,6 @@ namespace UnityEngine
 
         public int GetInstanceID() => id;
 
-        public override string ToString() => name;
-
         public static bool operator ==(Object a, Object b)
         {
             if (a is null) return b is null || b.destroyed;
@@ -235,7 +233,7 @@ namespace UnityEngine
             set => localPosition = parentTransform is null ? value : value - parentTransform.position;
         }
 
-        public Transform parent { get => parentTransform; set => SetParent(value); }
+        public Transform parent => parentTransform;
 
         public int childCount => children.Count;
 

@@ -52,7 +52,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject { get; internal set; }
-        public Collider2D collider { get; internal set; }
     }
 
     public struct RaycastHit2D
@@ -208,8 +207,8 @@ namespace UnityEngine
                 }
                 else
                 {
-                    Host.Send(a.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject, collider = b });
-                    Host.Send(b.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject, collider = a });
+                    Host.Send(a.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject });
+                    Host.Send(b.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject });
                 }
             }
             foreach (var (a, b) in before.Where(pair => !now.Contains(pair)).ToList())

@@ -189,7 +189,8 @@ public static class Example
         {
             lines.Add($"  state {game.gameState}, camera {Camera.main.transform.position}");
             lines.Add("  hand: " + string.Join(", ", Hand().Select(c => $"{c.GetType().Name}({c.manaCost}) x={c.transform.position.x:0}")));
-            if (Offer().Count > 0) lines.Add("  offer: " + string.Join(", ", Offer().Select(c => c.GetType().Name)));
+            List<Card> offer = Offer();
+            if (offer.Count > 0) lines.Add("  offer: " + string.Join(", ", offer.Select(c => c.GetType().Name)));
             object preview = typeof(GamePlayManager).GetField("schematic", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game);
             foreach (BuildingAbstract b in Host.Live<BuildingAbstract>())
             {

@@ -166,7 +166,6 @@ public class JobTests
 
         Game.CurrentMana = 3;
         Build(4, new Vector2(-8.5f, -3.5f));
-        foreach (KnightBehavior knight in Knights) knight.TakeDamage(knight.CurrentHealth);
         KillWave();
         Assert.Equal(4, Game.CurrentMana);
     }

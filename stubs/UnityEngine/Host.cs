@@ -74,7 +74,7 @@ namespace UnityEngine
         public static GameObject Prefab(string name) => new GameObject(name) { prefab = true };
 
         /// <summary>True while a scene load or a Start call is waiting for the next frame.</summary>
-        public static bool Pending => pendingLoad != null || Live<MonoBehaviour>().Any(b => b.enabled && !b.started);
+        public static bool Pending => pendingLoad != null || Live<MonoBehaviour>().Any(b => !b.started && Alive(b));
 
         public static void PressKey(string key) => Input.keys.Add(key.ToLowerInvariant());
 

@@ -13,6 +13,11 @@ public abstract class BuildingAbstract : MonoBehaviour
     private int currentHealth;
     public bool dead;
     public int currentDamage;
+    /// <summary>
+    /// Health and damage cards applied to this prefab in the current run; GamePlayManager.Start
+    /// takes them back out.
+    /// </summary>
+    public int healthUpgrades, damageUpgrades;
     public SpriteRenderer Schematic;
     public HealthBarScript healthBar;
     

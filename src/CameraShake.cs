@@ -13,6 +13,9 @@ public class CameraShake : MonoBehaviour
     public float duration = 1f;
     public AnimationCurve curve;
     public GameObject hurtScreen;
+    // Shakes running, and the position the first of them found, which the last one restores.
+    private int shakes;
+    private Vector3 start;
 
     // Update is called once per frame
     void Update()
@@ -21,7 +24,7 @@ public class CameraShake : MonoBehaviour
         {
             enabled = false;
             StartCoroutine(shake());
-            StartCoroutine(hurt());
+            if (hurtScreen != null) StartCoroutine(hurt());
 
         }
         
@@ -52,21 +55,21 @@ public class CameraShake : MonoBehaviour
 
     IEnumerator shake()
     {
-        Vector3 start = transform.position;
+        if (shakes++ == 0) start = transform.position;
 
         float elapsedTime = 0f;
         while (elapsedTime < duration) 
        {
             elapsedTime += Time.deltaTime;
-            curve.Evaluate(elapsedTime / duration);
+            float strength = curve.Evaluate(elapsedTime / duration);
             // Each frame the position is replaced by the start point plus a random point in the
-            // unit sphere, so offsets don't accumulate; the start is restored once duration has
-            // passed.
-            transform.position = start + Random.insideUnitSphere;
+            // unit sphere scaled by the curve, so offsets don't accumulate; the start is restored
+            // once duration has passed and no other shake runs.
+            transform.position = start + Random.insideUnitSphere * strength;
             yield return null;
 
        }
-        transform.position = start;
+        if (--shakes == 0) transform.position = start;
 
 
         

@@ -63,14 +63,14 @@ public class FlowField
         //and collisions with solid objects (enemies not currently in 2d collider bounds, buildings, and trees/furniture);
         //In the order of those three items, cost will increase for them
         Vector2 boxSize = Vector2.one * cellRadius;     //the collider of a single cell
-        //which layers to ignore, defined in Unity Project Settings; along with 'Collidable' layer, Building is defined and created to 
+        //which layers to ignore, defined in Unity Project Settings; along with 'Collidable' layer, Buildings is defined and created to 
         //get static colliders for FlowFieldCells
-        int layermask = LayerMask.GetMask("Collidable", "Building");    //get byte locations of both layers
+        int layermask = LayerMask.GetMask("Collidable", "Buildings");    //get byte locations of both layers
         foreach (FlowFieldCell cell in grid)
         {
             // The box is cellRadius wide, half a cell's width, and centred on the cell centre, so
             // a collider counts for a cell only if it reaches its middle.
-            Collider2D[] overlaps = Physics2D.OverlapBoxAll(cell.worldPos, boxSize, layermask);   //all colliders overlapping with cell
+            Collider2D[] overlaps = Physics2D.OverlapBoxAll(cell.worldPos, boxSize, 0f, layermask);   //all colliders overlapping with cell
             bool tree = false;  //lets others know not to overwrite tree values with path values
             foreach (Collider2D col in overlaps)
             {

@@ -129,9 +129,13 @@ public class GamePlayManager : MonoBehaviour
         instantiatedBuildings = new List<GameObject>();
         // Building stats are changed on the prefab assets themselves, and those changes stay for
         // the rest of the running application. The shared currentDamage is therefore cleared at
-        // the start of each run.
+        // the start of each run, and the health and damage cards of the last run are taken back.
         foreach(GameObject go in buildingPrefabs){
             go.GetComponent<BuildingAbstract>().currentDamage = 0;
+            BuildingAbstract prefab = go.GetComponent<BuildingAbstract>();
+            prefab.maxHealth -= prefab.healthUpgrades;
+            if(prefab.damageUpgrades > 0) prefab.AddDamage(-prefab.damageUpgrades);
+            prefab.healthUpgrades = prefab.damageUpgrades = 0;
         }
     }
 
@@ -358,12 +362,14 @@ public class GamePlayManager : MonoBehaviour
             }
             foreach(GameObject go in buildingPrefabs){
                 go.GetComponent<BuildingAbstract>().maxHealth++;
+                go.GetComponent<BuildingAbstract>().healthUpgrades++;
             }
         }else if(unitType == 6){
             // unitType 6 places nothing either: every building prefab gains 1 damage, which towers
             // pass on to their projectile prefab.
             foreach(GameObject go in buildingPrefabs){
                 go.GetComponent<BuildingAbstract>().AddDamage(1);
+                go.GetComponent<BuildingAbstract>().damageUpgrades++;
             }
         }else{
             // Any other type enqueues one prefab, with unitType used directly as the index into
@@ -400,7 +406,8 @@ public class GamePlayManager : MonoBehaviour
     public void CheckPauseInput(){
         // Escape toggles pause. With Time.timeScale at 0, physics and scaled time stop but Update
         // keeps running, which is how the next Escape press is seen. The state at the moment of
-        // pausing is saved and restored on unpause.
+        // pausing is saved and restored on unpause; in between, gameState is paused, so building
+        // clicks and card drags wait.
         if(Input.GetKeyDown(KeyCode.Escape)){
             if(paused == true){
                 paused = false;
@@ -412,6 +419,7 @@ public class GamePlayManager : MonoBehaviour
                 pausedMenu.SetActive(true);
                 Time.timeScale = 0f;
                 prevGamestate = gameState;
+                gameState = GameStates.paused;
             }
         }
     }

@@ -80,7 +80,7 @@ public class HandHolderController : MonoBehaviour   //holds the children cards a
             //right
             for (int i = (hand.Count/2) + 1; i < hand.Count; i++)
             {
-                Vector2 pos = new Vector2(trans.position.x + ((hand.Count - i)*cardSpread), trans.position.y);
+                Vector2 pos = new Vector2(trans.position.x + ((i - hand.Count/2)*cardSpread), trans.position.y);
                 instantiatedCards.Add(Instantiate(hand[i], pos, Quaternion.identity, this.gameObject.transform)) ;   //put it as child of empty
             }
 
@@ -94,9 +94,9 @@ public class HandHolderController : MonoBehaviour   //holds the children cards a
             for (int i = 0; i < hand.Count / 2; i++)
             {
                 // An even count places cards half a spread off centre: with 2 cards at centre 0,
-                // card 0 goes to -(1·250 + 125) = -375 and card 1 to +375. An empty hand falls
+                // card 0 goes to -(1·250 - 125) = -125 and card 1 to +125. An empty hand falls
                 // into this branch and creates nothing.
-                Vector2 pos = new Vector2(trans.position.x - ((hand.Count/2 - i)*cardSpread + cardSpread/2), trans.position.y);
+                Vector2 pos = new Vector2(trans.position.x - ((hand.Count/2 - i)*cardSpread - cardSpread/2), trans.position.y);
                 instantiatedCards.Add(Instantiate(hand[i], pos, Quaternion.identity, this.gameObject.transform)) ;   //put it as child of empty
 
             }
@@ -104,7 +104,7 @@ public class HandHolderController : MonoBehaviour   //holds the children cards a
             //right of center
             for (int i = hand.Count / 2; i < hand.Count; i++)
             {
-                Vector2 pos = new Vector2(trans.position.x + ((hand.Count - i)*cardSpread + cardSpread/2), trans.position.y);
+                Vector2 pos = new Vector2(trans.position.x + ((i - hand.Count/2)*cardSpread + cardSpread/2), trans.position.y);
                 instantiatedCards.Add(Instantiate(hand[i], pos, Quaternion.identity, this.gameObject.transform)) ;   //put it as child of empty
 
             }
@@ -134,7 +134,7 @@ public class HandHolderController : MonoBehaviour   //holds the children cards a
             //right of center
             for (int i = (instantiatedCards.Count/2) + 1; i < instantiatedCards.Count; i++)
             {
-                Vector2 pos = new Vector2(trans.position.x + ((instantiatedCards.Count - i)*cardSpread), trans.position.y);
+                Vector2 pos = new Vector2(trans.position.x + ((i - instantiatedCards.Count/2)*cardSpread), trans.position.y);
                 instantiatedCards[i].GetComponent<RectTransform>().position = pos;
 
             }
@@ -158,7 +158,7 @@ public class HandHolderController : MonoBehaviour   //holds the children cards a
             //right of center
             for (int i = instantiatedCards.Count / 2; i < instantiatedCards.Count; i++)
             {
-                Vector2 pos = new Vector2(trans.position.x + (instantiatedCards.Count - i)*cardSpread - cardSpread/2, trans.position.y);
+                Vector2 pos = new Vector2(trans.position.x + (i - instantiatedCards.Count/2)*cardSpread + cardSpread/2, trans.position.y);
                 instantiatedCards[i].GetComponent<RectTransform>().position = pos;
 
             }

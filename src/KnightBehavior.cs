@@ -101,10 +101,13 @@ public class KnightBehavior : Unit
     }
 
     /// <summary>
-    /// Each call lowers totalEnemiesRemaining by one, which WaveManager watches to end the wave.
+    /// Lowers totalEnemiesRemaining by one, which WaveManager watches to end the wave. Destroy waits
+    /// for the end of the frame, so the knight is disabled to keep later physics steps of the same
+    /// frame from calling Death again.
     /// </summary>
     public override void Death(){
         WaveManager.Manager.totalEnemiesRemaining -= 1;
+        enabled = false;
         Destroy(gameObject);
     }
 

@@ -22,7 +22,8 @@ public class MainMenu : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-
+        // Returning here from a pause or defeat leaves timeScale at 0, and it outlasts the load.
+        Time.timeScale = 1;
 
     }
 

@@ -126,6 +126,7 @@ public abstract class Unit : MonoBehaviour
 
         for (int i = 0; i < (numRays); i++)
         {
+            danger[i] = 0;
             LayerMask Mask = LayerMask.GetMask(new string[] { "Enemies", "Collidable" });
             RaycastHit2D[] hits = Physics2D.RaycastAll(rb.transform.position, rayDirections[i], lookRadius, Mask);
             foreach (RaycastHit2D hit in hits)

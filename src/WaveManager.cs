@@ -1,7 +1,7 @@
 /*
  * Spawns and scales enemy waves. setDirection picks one of four sides at random. SpawnWave then
  * places each unit type's spawnCount at random points in that side's strip, skipping points that
- * overlap colliders, and adds the counts to totalEnemiesRemaining. Dying units lower that counter,
+ * overlap colliders, and adds those placed to totalEnemiesRemaining. Dying units lower that counter,
  * and when it reaches zero Update calls EndWave, which advances the wave, strengthens the unit
  * prefabs and hands control back to GamePlayManager.
  */
@@ -116,7 +116,8 @@ public class WaveManager : MonoBehaviour
 
     public void SpawnWave(){
         // Setting this flag first is what stops the defense state from calling SpawnWave again.
-        // The counter grows by the configured spawnCount of each type.
+        // The counter grows by the configured spawnCount of each type, less the units that
+        // spawnCertainUnit found no room for.
         waveStarted = true;
         for(int i = 0; i < unitPrefabs.Length;i++){
             spawnCertainUnit(i,direction);
@@ -129,7 +130,7 @@ public class WaveManager : MonoBehaviour
         Vector2 spawnLocation;
         // Allows 100 attempts beyond the count: with 5 units the loop tries at most 105 random
         // points and stops as soon as all 5 are placed. On a crowded side, fewer than spawnCount
-        // may appear.
+        // may appear, and those left over are taken off the counter.
         int limitCounter = spawnCount[unitType];
         for(int totalAttempts = 100 + limitCounter ; limitCounter > 0 && totalAttempts > 0 ; totalAttempts--){
             
@@ -162,6 +163,7 @@ public class WaveManager : MonoBehaviour
                 limitCounter--;
             }
         }
+        totalEnemiesRemaining -= limitCounter;
     }
 
     //Returns true if no object is detected within a radius of the position

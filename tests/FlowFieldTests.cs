@@ -7,6 +7,8 @@ public class FlowFieldTests
 {
     static FlowField Build(int width, int height, Vector2Int destination)
     {
+        Host.Layers[Example.BuildingsLayer] = "Buildings";
+        Host.Layers[Example.CollidableLayer] = "Collidable";
         var field = new FlowField(0.5f, new Vector2Int(width, height), Vector3.zero);
         field.CreateGrid();
         field.CreateCostField();

@@ -54,7 +54,7 @@ public class JobTests
         int wall = Example.Hand().FindIndex(c => c is WallCard);
         Do($"drag {wall} 960 800");
         Assert.Equal(2, Game.CurrentMana);
-        Assert.Equal(new List<float> { -375, -125, 375, 125 }, HandOffsets());
+        Assert.Equal(new List<float> { -375, -125, 125, 375 }, HandOffsets());
         var queue = (Queue<GameObject>)typeof(GamePlayManager).GetField("currentBuilding", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Game);
         Assert.Equal(4, queue.Count);
         Assert.Single(Host.Live<Wall>());
@@ -99,6 +99,11 @@ public class JobTests
         Assert.Equal(4, tower.CurrentHealth);
         Assert.Equal(0, Game.CurrentMana);
         Assert.True(Game.handHolder.gameObject.activeSelf);
+
+        Game.player.TakeDamage(200);
+        Do("run", "button Restart");
+        Build(1, new Vector2(5, 5));
+        Assert.Equal(3, Host.Live<testtower>().Single().maxHealth);
     }
 
     [Fact]
@@ -111,6 +116,10 @@ public class JobTests
         Assert.Equal(4, Example.PeaPrefab.GetComponent<ProjectileBehavior>().damage);
         Assert.Equal(3, Example.BombPrefab.GetComponent<BombProjectileBehavior>().damage);
         Assert.True(Game.handHolder.gameObject.activeSelf);
+
+        Game.player.TakeDamage(200);
+        Do("run", "button Restart");
+        Assert.Equal(3, Example.PeaPrefab.GetComponent<ProjectileBehavior>().damage);
     }
 
     [Fact]
@@ -125,6 +134,13 @@ public class JobTests
         float edge = 26.4f;
         Assert.All(at, p => Assert.True(side.Contains("North") ? p.y > edge : side.Contains("South") ? p.y < -edge : side.Contains("East") ? p.x > edge : p.x < -edge));
         Assert.All(at, p => Assert.All(at.Where(q => !q.Equals(p)), q => Assert.True((p - q).magnitude > 1)));
+
+        // A side with no room spawns nobody, and the wave still ends.
+        Start();
+        new GameObject("Crowd") { layer = Example.CollidableLayer }.AddComponent<BoxCollider2D>().size = new Vector2(70, 70);
+        Do("button NextWave");
+        Assert.Empty(Knights);
+        Assert.True(RunUntil(() => Game.gameState != GameStates.defense));
     }
 
     [Fact]
@@ -209,19 +225,29 @@ public class JobTests
         Vector3 from = Knights[0].transform.position;
         Do("run 50");
         Assert.True(Vector3.Distance(from, Knights[0].transform.position) > 1);
+
+        Game.player.TakeDamage(200);
+        Do("run", "button MainMenu");
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]
     public void EscapePausesAndResumeRestores()
     {
         Start();
+        Build(0);
         Do("key Escape");
         Assert.Contains("PauseMenu", Panels());
         Assert.Equal(0, Time.timeScale);
+        Do("click " + At(-4, 8));
+        Assert.True(Host.Live<Wall>().Single().Schematic.enabled);
         Do("button Resume");
         Assert.DoesNotContain("PauseMenu", Panels());
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(GameStates.building, Game.gameState);
+        Do("click " + At(-4, 8));
+        Assert.Equal(2, Host.Live<Wall>().Count);
     }
 
     [Fact]

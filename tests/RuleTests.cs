@@ -82,7 +82,7 @@ public class RuleTests
         Deal(0, 1, 2);
         Assert.Equal(new List<float> { -250, 0, 250 }, HandOffsets());
         Deal(0, 1);
-        Assert.Equal(new List<float> { -375, 375 }, HandOffsets());
+        Assert.Equal(new List<float> { -125, 125 }, HandOffsets());
         Deal(0, 1, 2, 3);
         GameObject first = Game.handHolder.transform.GetChild(0).gameObject;
         Game.handHolder.RemoveCardFromHand(first);

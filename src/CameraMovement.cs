@@ -16,9 +16,9 @@ void LateUpdate()
 if (camera != null)  
   
 {  
-    float ver = Input.GetAxis("Horizontal");  
-    float hor = Input.GetAxis("Vertical");  
-    camera.transform.Translate(new Vector3(ver/12,hor/12,0));  
+    float hor = Input.GetAxis("Horizontal");  
+    float ver = Input.GetAxis("Vertical");  
+    camera.transform.Translate(new Vector3(hor/12,ver/12,0));  
     camera.transform.position = new Vector3(Mathf.Clamp(camera.transform.position.x,-12.15f,12.15f),
                                             Mathf.Clamp(camera.transform.position.y, -20f , 20f), 
                                             -10);

@@ -36,12 +36,11 @@ public class BombProjectileBehavior : MonoBehaviour
         if (this.Damage > 0)
         {
             var hits = Physics2D.OverlapCircleAll(transform.position,SplashRange,LayerMask.GetMask("Enemies"));
-            foreach (var var in hits)
+            foreach (var enemy in hits)
             {
-                float dist =  Vector3.Distance(var.ClosestPoint(transform.position), transform.position);
                 // Every enemy inside the circle takes the full damage; distance from the centre
                 // doesn't reduce it.
-                var.GetComponent<Unit>().TakeDamage(damage);
+                enemy.GetComponent<Unit>().TakeDamage(damage);
             }
             Destroy(this.gameObject);
         }

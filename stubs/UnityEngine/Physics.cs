@@ -17,8 +17,6 @@ namespace UnityEngine
         internal abstract Shape shape { get; }
 
         internal Vector2 center => (Vector2)transform.position + offset;
-
-        public Vector2 ClosestPoint(Vector2 position) => shape.ClosestPoint(position);
     }
 
     public class BoxCollider2D : Collider2D
@@ -100,13 +98,6 @@ namespace UnityEngine
             float gx = Math.Abs(c.x - o.c.x) - h.x - o.h.x, gy = Math.Abs(c.y - o.c.y) - h.y - o.h.y;
             if (gx < 0 && gy < 0) return true;
             return new Vector2(Math.Max(gx, 0), Math.Max(gy, 0)).magnitude < r + o.r;
-        }
-
-        public Vector2 ClosestPoint(Vector2 p)
-        {
-            Vector2 d = p - c;
-            if (r > 0) return d.magnitude <= r ? p : c + d.normalized * r;
-            return c + new Vector2(Mathf.Clamp(d.x, -h.x, h.x), Mathf.Clamp(d.y, -h.y, h.y));
         }
 
         /// <summary>Distance along a unit direction at which the ray enters; 0 from inside, -1 on a miss.</summary>

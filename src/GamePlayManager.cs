@@ -384,8 +384,7 @@ public class GamePlayManager : MonoBehaviour
     public bool canBuild(int manaCost){
         // Returns true when the cost does not exceed current mana; 3 mana with a cost of 3 leaves
         // 0, which is allowed.
-        int temp = currentMana - manaCost;
-        if(temp >=  0){
+        if(currentMana - manaCost >=  0){
             return true;
         }
         return false;

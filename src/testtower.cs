@@ -91,9 +91,8 @@ public class testtower : BuildingAbstract
         }
         if (target != null)
         {
-            Vector2 temp = new Vector2(LaunchOffset.position.x, LaunchOffset.position.y);
             GameObject droppedPrefab = Instantiate(ProjectilePrefab, LaunchOffset.position, transform.rotation);
-            direction = ((Vector2)target.position - temp);
+            direction = ((Vector2)target.position - (Vector2)LaunchOffset.position);
             droppedPrefab.GetComponent<Rigidbody2D>().velocity = direction * ShootingPower;
 
             // Flip Tower on target side

@@ -183,10 +183,10 @@ public class FlowField
         return neighborCells;   //returns all neighboring cells
     }
 
-    private FlowFieldCell GetCellAtRelativePos(Vector2Int orignPos, Vector2Int relativePos)
+    private FlowFieldCell GetCellAtRelativePos(Vector2Int originPos, Vector2Int relativePos)
     {
         //cell representing location of base cell
-        Vector2Int finalPos = orignPos + relativePos; //relative pos is like x+1, y-1
+        Vector2Int finalPos = originPos + relativePos; //relative pos is like x+1, y-1
 
         //bounds check
         if((finalPos.x < 0) || (finalPos.x >= this.gridSize.x) || (finalPos.y < 0) || (finalPos.y >= this.gridSize.y))

@@ -29,11 +29,11 @@ public class FlowFieldManager : MonoBehaviour
     }
     void Start()
     {
-        Vector3 v = GameObject.FindGameObjectWithTag("Heart").GetComponent<Transform>().position;
+        Vector3 heartPos = GameObject.FindGameObjectWithTag("Heart").GetComponent<Transform>().position;
         map = new FlowField(cellRadius,gridSize,this.transform.position);
         map.CreateGrid();
         map.CreateCostField();
-        map.CreateIntegrationField(map.GetCellFromWorldPos(v));
+        map.CreateIntegrationField(map.GetCellFromWorldPos(heartPos));
         map.CreateFlowField();
         gridDebug.SetFlowField(map);
     }

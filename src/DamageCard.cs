@@ -9,7 +9,7 @@ public class DamageCard : Card
     void Start()
     {
         this.Begin();
-        this.unitPrefab = 6;
+        this.unitPrefab = (int)Tower.damage;
         this.manaCost = 3;
 
 

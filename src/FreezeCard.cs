@@ -8,7 +8,7 @@ public class FreezeCard : Card
     void Start()
     {
         this.Begin();
-        this.unitPrefab = 3;
+        this.unitPrefab = (int)Tower.freeze;
         this.manaCost = 8;
 
 

@@ -344,7 +344,7 @@ public class GamePlayManager : MonoBehaviour
         // label.
         currentMana -= manaCost;
         manaText.text = currentMana.ToString();
-        if(unitType == 0){ // 0 is the unit type for a wall, There are 5 wall segments to each wall
+        if(unitType == (int)Tower.wall){ // There are 5 wall segments to each wall
             for(int i = 0; i < 5;i++){
                 currentBuilding.Enqueue(buildingPrefabs[unitType]);
             }
@@ -352,7 +352,7 @@ public class GamePlayManager : MonoBehaviour
             // again once building is false.
             building = true;
             handHolder.gameObject.SetActive(false);
-        }else if(unitType == 5){
+        }else if(unitType == (int)Tower.health){
             // unitType 5 places nothing. Every building made so far, including a preview, gains 1
             // max health and is healed to full, and each prefab gains 1 so that later buildings
             // start higher.
@@ -364,7 +364,7 @@ public class GamePlayManager : MonoBehaviour
                 go.GetComponent<BuildingAbstract>().maxHealth++;
                 go.GetComponent<BuildingAbstract>().healthUpgrades++;
             }
-        }else if(unitType == 6){
+        }else if(unitType == (int)Tower.damage){
             // unitType 6 places nothing either: every building prefab gains 1 damage, which towers
             // pass on to their projectile prefab.
             foreach(GameObject go in buildingPrefabs){

@@ -11,7 +11,7 @@ public class HealthCard : Card
     void Start()
     {
         this.Begin();
-        this.unitPrefab = 5;
+        this.unitPrefab = (int)Tower.health;
         this.manaCost = 3;
 
 

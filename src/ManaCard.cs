@@ -11,7 +11,7 @@ public class ManaCard : Card
     void Start()
     {
         this.Begin();
-        this.unitPrefab = 4;
+        this.unitPrefab = (int)Tower.mana;
         this.manaCost = 3;
 
 

@@ -12,7 +12,7 @@ public class PeaShooterCard : Card
         //check file "Card" for this.Begin definition
 
         this.Begin();
-        this.unitPrefab = 1;
+        this.unitPrefab = (int)Tower.peaShooter;
         this.manaCost = 1;
 
 

@@ -12,7 +12,7 @@ public class SplashCard : Card
         //check file "Card" for this.Begin definition
 
         this.Begin();
-        this.unitPrefab = 2;
+        this.unitPrefab = (int)Tower.splash;
         this.manaCost = 2;
 
 

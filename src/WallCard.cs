@@ -13,7 +13,7 @@ public class WallCard : Card
         //check file "Card" for this.Begin definition
 
         this.Begin();
-        this.unitPrefab = 0;   //because wall = 0
+        this.unitPrefab = (int)Tower.wall;
         this.manaCost = 1;
 
 

@@ -131,8 +131,8 @@ public class GamePlayManager : MonoBehaviour
         // the rest of the running application. The shared currentDamage is therefore cleared at
         // the start of each run, and the health and damage cards of the last run are taken back.
         foreach(GameObject go in buildingPrefabs){
-            go.GetComponent<BuildingAbstract>().currentDamage = 0;
             BuildingAbstract prefab = go.GetComponent<BuildingAbstract>();
+            prefab.currentDamage = 0;
             prefab.maxHealth -= prefab.healthUpgrades;
             if(prefab.damageUpgrades > 0) prefab.AddDamage(-prefab.damageUpgrades);
             prefab.healthUpgrades = prefab.damageUpgrades = 0;
